@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GInput;
+using static StormsSoundMind.Code.GInput;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using StormsSoundMind.Code.Actors;
@@ -136,7 +136,7 @@ namespace StormsSoundMind.Code
                     Reset();
 
                     // The next dialog opens in the folder of the song just loaded.
-                    ofd.InitialDirectory = ofd.FileName.Substring(0, ofd.FileName.LastIndexOf('\\'));
+                    ofd.InitialDirectory = System.IO.Path.GetDirectoryName(ofd.FileName);
                 }
                 else {
                     error = "SpectrManager Load song error: " + spectrManager.GetLastError;

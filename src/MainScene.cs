@@ -18,7 +18,7 @@ namespace StormsSoundMind.Code
             // The file is read from the working directory, not necessarily the executable's. On
             // failure the defaults below are used and the menu shows a warning. FFTInOne is set to
             // 3 in both cases.
-            if (!SpectrConf.LoadConfigFile(Environment.CurrentDirectory + @"\config.txt"))
+            if (!SpectrConf.LoadConfigFile(System.IO.Path.Combine(Environment.CurrentDirectory, "config.txt")))
             {
                 errorLoadConfig = true;
                 SpectrConf.HightSpectrsCount = 4;

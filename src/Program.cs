@@ -31,7 +31,7 @@ namespace StormsSoundMind.Code
                     wr.WriteLine(ex.ToString());
                 }
                 Thread.Sleep(10);
-                Process.Start("error.txt");
+                Process.Start(new ProcessStartInfo("error.txt") { UseShellExecute = true });
             }
         }
     }

@@ -75,10 +75,11 @@ namespace StormsSoundMind.Code.Actors
             if (laserData[i].Push)
             {
                rect.X = (int)laserData[i].X - 16;
-               // Casting the clamped power to int gives a width of 1 at power 1 and 0 below it, so
-               // hits register only while power is at least 1.
+               // Casting the clamped power to int gives a width of 1 at power 1 and 0 below it. A
+               // rectangle of no width still intersects one that spans its X, so hits register only
+               // while the width is 1, with power at least 1.
                rect.Width = (int)(laserData[i].Power <= 1 ? laserData[i].Power : 1);
-               if (playerRect.Intersects(rect))
+               if (rect.Width > 0 && playerRect.Intersects(rect))
                {
                   return true;
                }
