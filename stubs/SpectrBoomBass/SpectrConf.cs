@@ -25,8 +25,8 @@ namespace SpectrBoomBass
         public static int FFTInOne { get; set; }
 
         /// <summary>
-        /// Reads the four values above FFTInOne. Returns false, and changes nothing, when the file is
-        /// missing or a value can't be read.
+        /// Reads HightSpectrsCount, HightSpectrsStep, SpectrDownSpeed and TemperatureSpeed. Returns
+        /// false, and changes nothing, when the file is missing or a value can't be read.
         /// </summary>
         public static bool LoadConfigFile(string path)
         {

@@ -60,7 +60,10 @@ namespace SpectrBoomBass
         {
         }
 
-        /// <summary>Opens the default sound output; device and freq stand for -1 and 44100.</summary>
+        /// <summary>
+        /// Opens the default sound output (device -1) through MonoGame's audio. Returns false, with
+        /// the reason in GetLastError, where there is none.
+        /// </summary>
         public bool Init(int device, int freq)
         {
             try
@@ -105,7 +108,6 @@ namespace SpectrBoomBass
 
                 GetSpectrManager = new SpectrAnalysis();
                 GetSpectrManagerOffset = new SpectrAnalysis();
-                trackIsEnd = false;
                 return true;
             }
             catch (Exception e)
@@ -157,7 +159,7 @@ namespace SpectrBoomBass
             position.Reset();
         }
 
-        /// <summary>Analyses the song at the position, and OFFSET seconds ahead of it.</summary>
+        /// <summary>Analyses the song at the position, and CreateOffsetSong's seconds ahead of it.</summary>
         public void UpdateSpectrum()
         {
             if (song == null)
