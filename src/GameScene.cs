@@ -134,6 +134,7 @@ namespace StormsSoundMind.Code
                     spectrManager.Play();
 
                     Reset();
+                    error = string.Empty;
 
                     // The next dialog opens in the folder of the song just loaded.
                     ofd.InitialDirectory = System.IO.Path.GetDirectoryName(ofd.FileName);
@@ -166,6 +167,7 @@ namespace StormsSoundMind.Code
 
             score = 0;
             mnj = 0;
+            mnjTime = 0;
 
             Game1.Reset();
 
@@ -212,8 +214,8 @@ namespace StormsSoundMind.Code
                 return;
             }
 
-            // Once initialisation or loading has failed, gameplay stops advancing. Drawing still
-            // goes on, so DrawGlobalHud can show the error.
+            // Once initialisation or loading has failed, gameplay stops advancing until a song
+            // loads. Drawing still goes on, so DrawGlobalHud can show the error.
             if( error.Length > 0 )
                 return;
 
@@ -326,7 +328,7 @@ namespace StormsSoundMind.Code
                             }
                         }
                     }
-                    else if( i < 63 ) {
+                    else if( i > 41 && i < 63 ) {
                         if( sector[2].Ready ) {
                             if( spectrManager.Temperature >= sector[2].Temperature || spectrManager.GetSmoothSumSpectr > sector[2].Temperature ) {
                                 enemys.Add( new Enemy(Color.Green, ( spectrData[i].GetValue + spectrManager.Temperature ) / 22f, 1f) );
@@ -465,7 +467,7 @@ namespace StormsSoundMind.Code
             // Any hit ends the combo, even during invulnerability.
             mnjTime = 0;
 
-            if( player.GodTime == 0 ) {
+            if( player.GodTime == 0 && player.Lives > 0 ) {
                 // Lives reach 0 only here. Stopping the song is what moves Update into the paused
                 // branch where R can restart.
                 if( --player.Lives <= 0 ) {
@@ -511,9 +513,9 @@ namespace StormsSoundMind.Code
                 exploSize += ( 10 - exploSize ) / 128f;
             }
 
-            // The pickup is drawn only below -1. It is not drawn on the frame hpTimer is exactly
-            // -1, when its X has just been chosen.
-            if( hpTimer < -1
+            // The pickup is drawn while it falls, from hpTimer -1 down. On the frame its X is chosen
+            // it is still above the screen.
+            if( hpTimer <= -1
                 ) {
                 sb.Draw( Cm.TileSet1, newHpPos, newHpRectDraw, GMath.GetRandomPaletteColor );
             }

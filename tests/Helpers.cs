@@ -33,9 +33,9 @@ namespace StormsSoundMind.Tests
 
         /// <summary>
         /// A WAV of a 55 Hz kick every half second under noise hi-hats every eighth of a second and a
-        /// square wave melody, at full loudness.
+        /// square wave melody, at full loudness; given a tone, bursts of that sine four times a second.
         /// </summary>
-        public static string MakeSong(double seconds)
+        public static string MakeSong(double seconds, double tone = 0)
         {
             string path = Path.Combine(Path.GetTempPath(), $"song-{Guid.NewGuid()}.wav");
             var random = new Random(1);
@@ -45,7 +45,9 @@ namespace StormsSoundMind.Tests
             {
                 double beat = i % (rate / 2) / (double)rate;
                 double hat = i % (rate / 8) / (double)rate;
-                samples[i] = (float)(0.5 * Math.Sin(2 * Math.PI * 55 * beat) * Math.Exp(-beat * 10)
+                samples[i] = tone > 0
+                    ? (float)(i % (rate / 4) < rate / 10 ? Math.Sin(2 * Math.PI * tone * i / rate) : 0)
+                    : (float)(0.5 * Math.Sin(2 * Math.PI * 55 * beat) * Math.Exp(-beat * 10)
                     + 0.35 * (random.NextDouble() * 2 - 1) * Math.Exp(-hat * 40)
                     + 0.15 * Math.Sign(Math.Sin(2 * Math.PI * (i < samples.Length / 2 ? 220 : 330) * i / rate)));
             }

@@ -92,6 +92,17 @@ namespace StormsSoundMind.Tests
             Assert.Equal(105f, Game1.BoomSize);
             Assert.True(Game1.IsInvert);
             Assert.NotEqual(jumpedBefore, Enemy.InvertMove);
+
+            // A 4300 Hz tone lies in bands 12 to 21, which trigger nothing.
+            scene = Load(MakeSong(4, 4300));
+            clock.Restart();
+            while (clock.Elapsed.TotalSeconds < 3)
+            {
+                scene.Update();
+                Assert.Empty(Get<List<Enemy>>(scene, "enemys"));
+                Thread.Sleep(16);
+            }
+            scene.Unload();
         }
 
         [Fact]
@@ -136,6 +147,15 @@ namespace StormsSoundMind.Tests
             Call(scene, "DamagePlayer");
             Assert.Equal(0, player.Lives);
             Assert.False(Get<SpectrManager>(scene, "spectrManager").IsPlay);
+            // A second hit in the same frame: the lives stay at the 0 that R restarts from.
+            Call(scene, "DamagePlayer");
+            Assert.Equal(0, player.Lives);
+
+            // R during a nitro boost's double speed: the restart brings the normal speed back.
+            Player.Speed2X = true;
+            Set(player, "speed", 10f);
+            Call(scene, "Reset");
+            Assert.Equal(5f, Get<float>(player, "speed"));
             scene.Unload();
         }
 
@@ -157,6 +177,13 @@ namespace StormsSoundMind.Tests
         {
             var scene = Load(Path.Combine(Path.GetTempPath(), "missing.mp3"));
             Assert.StartsWith("SpectrManager Load song error: ", Get<string>(scene, "error"));
+
+            // L, then a song that loads: the error goes and the game runs.
+            Console.SetIn(new StringReader(MakeSong(2) + "\n"));
+            Call(scene, "LoadNewSong");
+            Assert.Equal("", Get<string>(scene, "error"));
+            Assert.True(Get<SpectrManager>(scene, "spectrManager").IsPlay);
+            scene.Unload();
         }
 
         [Fact]

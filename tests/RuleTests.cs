@@ -51,25 +51,28 @@ namespace StormsSoundMind.Tests
         }
 
         [Fact]
-        public void Laser_HitsOnlyWhileTheBeamIsActiveWithPowerOfAtLeastOne()
+        public void Laser_HitsWithinItsDrawnBeamOnlyWhileTheBeamIsActive()
         {
             var laser = new Laser();
             laser.Create();
             LaserData beam = Get<List<LaserData>>(laser, "laserData")[0];
-            // The beam hits along the left edge of its drawn width.
-            var player = new Rectangle((int)beam.X - 20, 300, 19, 19);
+            // Inside the right half of the drawn beam, and just right of it.
+            var inside = new Rectangle((int)beam.X + 2, 300, 19, 19);
+            var beside = new Rectangle((int)beam.X + 16, 300, 19, 19);
 
             var hits = new List<bool>();
             for (int frame = 0; frame < 100; frame++)
             {
-                hits.Add(laser.CollisionAny(player));
+                hits.Add(laser.CollisionAny(inside));
+                Assert.False(laser.CollisionAny(beside));
                 laser.Update();
             }
 
-            // 60 frames of warning, then about 20 at power 2 down to 1, then the fading beam.
+            // 60 frames of warning, then about 20 at power 2 down to 1, then the beam narrows around
+            // its X until it no longer reaches the player.
             Assert.DoesNotContain(true, hits.GetRange(0, 60));
-            Assert.DoesNotContain(false, hits.GetRange(60, 19));
-            Assert.DoesNotContain(true, hits.GetRange(81, 19));
+            Assert.DoesNotContain(false, hits.GetRange(60, 36));
+            Assert.DoesNotContain(true, hits.GetRange(96, 4));
         }
 
         [Fact]

@@ -74,11 +74,11 @@ namespace StormsSoundMind.Code.Actors
          {
             if (laserData[i].Push)
             {
-               rect.X = (int)laserData[i].X - 16;
-               // Casting the clamped power to int gives a width of 1 at power 1 and 0 below it. A
-               // rectangle of no width still intersects one that spans its X, so hits register only
-               // while the width is 1, with power at least 1.
-               rect.Width = (int)(laserData[i].Power <= 1 ? laserData[i].Power : 1);
+               // The rectangle matches the drawn beam: 32 pixels wide around X at power 1 and above,
+               // narrowing with the power below it. A rectangle of no width still intersects one that
+               // spans its X, so the beam stops hitting once it is narrower than a pixel.
+               rect.Width = (int)(32 * (laserData[i].Power <= 1 ? laserData[i].Power : 1));
+               rect.X = (int)laserData[i].X - rect.Width / 2;
                if (rect.Width > 0 && playerRect.Intersects(rect))
                {
                   return true;

@@ -43,6 +43,7 @@ namespace StormsSoundMind.Code.Actors
       {
          pos = new Vector2(400, 300);
          Speed2X = false;
+         speed = 5;
          nitro = 0;
          smoke.Clear();
       }

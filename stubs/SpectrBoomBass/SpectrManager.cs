@@ -80,13 +80,15 @@ namespace SpectrBoomBass
 
         /// <summary>
         /// Decodes the whole file (memory null, offset 0 and length 0: the file on disk, whole) for
-        /// playback and analysis, to be played once (loop false). Without a sound output the song is
-        /// analysed but Play does nothing.
+        /// playback and analysis, to be played once (loop false). Without a sound output it fails,
+        /// with Init's reason in GetLastError.
         /// </summary>
         public bool LoadSong(string file, byte[] memory, long offset, long length, bool loop)
         {
             try
             {
+                if (!initialized)
+                    throw new InvalidOperationException(GetLastError);
                 float[] samples = Decode(file);
                 if (samples.Length < channels)
                     throw new InvalidDataException("No sound decoded from " + file);
@@ -100,11 +102,8 @@ namespace SpectrBoomBass
                 }
                 this.length = TimeSpan.FromSeconds(song.Length / (double)sampleRate);
 
-                if (initialized)
-                {
-                    sound = new SoundEffect(ToPcm16(samples), sampleRate, channels == 1 ? AudioChannels.Mono : AudioChannels.Stereo);
-                    instance = sound.CreateInstance();
-                }
+                sound = new SoundEffect(ToPcm16(samples), sampleRate, channels == 1 ? AudioChannels.Mono : AudioChannels.Stereo);
+                instance = sound.CreateInstance();
 
                 GetSpectrManager = new SpectrAnalysis();
                 GetSpectrManagerOffset = new SpectrAnalysis();
