@@ -85,10 +85,10 @@ namespace SpectrBoomBass
         /// </summary>
         public bool LoadSong(string file, byte[] memory, long offset, long length, bool loop)
         {
+            if (!initialized)
+                return false;
             try
             {
-                if (!initialized)
-                    throw new InvalidOperationException(GetLastError);
                 float[] samples = Decode(file);
                 if (samples.Length < channels)
                     throw new InvalidDataException("No sound decoded from " + file);
