@@ -50,24 +50,24 @@ namespace StormsSoundMind.Code
         int drawScore;
         int score;
 
-        int mnj;
-        int mnjTime;
+        int multiplier;
+        int multiplierTime;
 
-        Vector2 mnjPos;
+        Vector2 multiplierPos;
 
-        private void AddScore( int valaa )
+        private void AddScore( int value )
         {
-            if( mnjTime > 0 ) {
-                score += valaa * mnj;
+            if( multiplierTime > 0 ) {
+                score += value * multiplier;
                 // Each hit inside the combo window raises the multiplier by one and extends the
-                // window to 120 frames plus the new multiplier. Example: mnj 3 becomes 4, so the
-                // window is 124 frames and the next hit scores valaa * 4.
-                mnjTime = ( mnj += 1 ) + 120;
+                // window to 120 frames plus the new multiplier. Example: multiplier 3 becomes 4, so
+                // the window is 124 frames and the next hit scores value * 4.
+                multiplierTime = ( multiplier += 1 ) + 120;
             }
             else {
-                score += valaa;
-                mnj = 1;
-                mnjTime = 120;
+                score += value;
+                multiplier = 1;
+                multiplierTime = 120;
             }
         }
 
@@ -117,9 +117,9 @@ namespace StormsSoundMind.Code
         {
             // This remembers whether the song was playing, so that cancelling the dialog resumes
             // it. A song that was already paused stays paused.
-            bool pc = false;
+            bool wasPlaying = false;
             if( spectrManager.IsPlay ) {
-                pc = true;
+                wasPlaying = true;
                 spectrManager.Pause();
             }
 
@@ -143,7 +143,7 @@ namespace StormsSoundMind.Code
                     error = "SpectrManager Load song error: " + spectrManager.GetLastError;
                 }
             }
-            else if( pc ) {
+            else if( wasPlaying ) {
                 spectrManager.Play();
             }
         }
@@ -153,7 +153,7 @@ namespace StormsSoundMind.Code
             hpTimer = 3000;
 
             newHpPos = new Vector2(0, -64);
-            mnjPos = Vector2.Zero;
+            multiplierPos = Vector2.Zero;
 
             player.Lives = 15;
             player.GodTime = 120;
@@ -166,8 +166,8 @@ namespace StormsSoundMind.Code
             bgColor = Color.Black;
 
             score = 0;
-            mnj = 0;
-            mnjTime = 0;
+            multiplier = 0;
+            multiplierTime = 0;
 
             Game1.Reset();
 
@@ -219,8 +219,8 @@ namespace StormsSoundMind.Code
             if( error.Length > 0 )
                 return;
 
-            if( mnjTime > 0 )
-                mnjTime--;
+            if( multiplierTime > 0 )
+                multiplierTime--;
 
             spectrManager.UpdateSpectrum();
 
@@ -400,9 +400,9 @@ namespace StormsSoundMind.Code
 
             // Game1.Invert is called only when both conditions hold. Its return value decides
             // whether every enemy jumps this frame.
-            bool allj = spectrManager.Temperature > 250f && spectrData.Count( s => s.HeightStatus == 1 ) >= SpectrConf.HightSpectrsCount
+            bool allJump = spectrManager.Temperature > 250f && spectrData.Count( s => s.HeightStatus == 1 ) >= SpectrConf.HightSpectrsCount
                 ? Game1.Invert() : false;
-            if( allj ) {
+            if( allJump ) {
                 Enemy.AllJump();
             }
 
@@ -412,7 +412,7 @@ namespace StormsSoundMind.Code
             laser.Update();
 
             for( int i = 0; i < enemys.Count; i++ ) {
-                enemys[i].Update( allj );
+                enemys[i].Update( allJump );
 
                 if( enemys[i].Out ) {
                     enemys.RemoveAt(i--);
@@ -431,11 +431,11 @@ namespace StormsSoundMind.Code
                             AddScore( 1 );
 
 
-                            mnjPos = enemys[i].Pos;
+                            multiplierPos = enemys[i].Pos;
                             // When the view is inverted, the multiplier label is mirrored across
                             // the 600-pixel height.
                             if( Game1.IsInvert )
-                                mnjPos.Y = 600 - mnjPos.Y;
+                                multiplierPos.Y = 600 - multiplierPos.Y;
 
                             boom.Add( new Boom(enemys[i].Pos, enemys[i].GetColor) );
                             // The enemy and the shot are both removed and the inner loop breaks.
@@ -465,7 +465,7 @@ namespace StormsSoundMind.Code
         void DamagePlayer()
         {
             // Any hit ends the combo, even during invulnerability.
-            mnjTime = 0;
+            multiplierTime = 0;
 
             if( player.GodTime == 0 && player.Lives > 0 ) {
                 // Lives reach 0 only here. Stopping the song is what moves Update into the paused
@@ -586,12 +586,12 @@ namespace StormsSoundMind.Code
                     }
                 }
                 else {
-                    if( mnjTime <= 0 ) {
+                    if( multiplierTime <= 0 ) {
                         // With the combo expired, the multiplier label slides off to x = -128.
-                        mnjPos.X += ( -128 - mnjPos.X ) / 32f;
+                        multiplierPos.X += ( -128 - multiplierPos.X ) / 32f;
                     }
 
-                    sb.DrawString(Cm.FTerminator, string.Format("{0}x", mnj), mnjPos, Color.Orange * (GMath.RandF() + 0.25f), 0, new Vector2(0, 11), GMath.CalcPercentageF( mnj, 60, 1 ) + 1, SpriteEffects.None, 0);
+                    sb.DrawString(Cm.FTerminator, string.Format("{0}x", multiplier), multiplierPos, Color.Orange * (GMath.RandF() + 0.25f), 0, new Vector2(0, 11), GMath.CalcPercentageF( multiplier, 60, 1 ) + 1, SpriteEffects.None, 0);
 
                     if( Input.KeyIsPressed( Microsoft.Xna.Framework.Input.Keys.Q ) )
                         sb.DrawString(Cm.FTerminator, spectrManager.GetSongTime, new Vector2(340, 300), Color.White);

@@ -125,7 +125,7 @@ namespace StormsSoundMind.Tests
                 Assert.Equal(score, Get<int>(scene, "score"));
                 Assert.NotEmpty(Get<List<Boom>>(scene, "boom"));
             }
-            Assert.Equal(3, Get<int>(scene, "mnj"));
+            Assert.Equal(3, Get<int>(scene, "multiplier"));
             scene.Unload();
         }
 
@@ -136,10 +136,10 @@ namespace StormsSoundMind.Tests
             var player = Get<Player>(scene, "player");
             player.GodTime = 0;
             player.Lives = 2;
-            Set(scene, "mnjTime", 50);
+            Set(scene, "multiplierTime", 50);
 
             Call(scene, "DamagePlayer");
-            Assert.Equal((1, 60, 0), (player.Lives, player.GodTime, Get<int>(scene, "mnjTime")));
+            Assert.Equal((1, 60, 0), (player.Lives, player.GodTime, Get<int>(scene, "multiplierTime")));
             Call(scene, "DamagePlayer");
             Assert.Equal(1, player.Lives);
 
