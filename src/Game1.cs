@@ -147,7 +147,7 @@ namespace StormsSoundMind.Code
             if (runGame)
             {
                 // Moves 1/32 of the gap toward 100 per update, so 132 becomes 131.
-                BoomSize += ((100) - BoomSize) / 32;
+                BoomSize += (100 - BoomSize) / 32;
                 if (waveWait > 0)
                     waveWait--;
 
@@ -200,7 +200,7 @@ namespace StormsSoundMind.Code
                 // centre. The whole scene is drawn flipped first, and the part above the band is
                 // then redrawn upright over it.
                 sb.Draw(BackgroundRender, pos, null, Color.White, 0, new Vector2(400, 300), BoomSize * 0.01f, SpriteEffects.FlipVertically, 0);
-                gameScene.DrawVertial(sb);
+                gameScene.DrawVerticalHud(sb);
 
                 // This is the middle of the 64-pixel band. Source rows are clamped to the 600-row
                 // targets. Once the band is above the top, nothing is redrawn upright.
@@ -209,9 +209,9 @@ namespace StormsSoundMind.Code
                 {
                     // Blacks out the flipped image in that area so it cannot show past the edges
                     // of the upright copy.
-                    sb.Draw(Cm.Pixel, new Rectangle(0, 0, 800, (int)(hh)), Color.Black);
-                    sb.Draw(BackgroundRender, pos, new Rectangle(0, 0, 800, hh > 600 ? 600 : (int)(hh)), Color.White, 0, new Vector2(400, 300), BoomSize * 0.01f, SpriteEffects.None, 0);
-                    sb.Draw(BackgroundHudRender, pos, new Rectangle(0, 0, 800, hh > 600 ? 600 : (int)(hh)), Color.White, 0, new Vector2(400, 300), BoomSize * 0.01f, SpriteEffects.None, 0);
+                    sb.Draw(Cm.Pixel, new Rectangle(0, 0, 800, (int)hh), Color.Black);
+                    sb.Draw(BackgroundRender, pos, new Rectangle(0, 0, 800, hh > 600 ? 600 : (int)hh), Color.White, 0, new Vector2(400, 300), BoomSize * 0.01f, SpriteEffects.None, 0);
+                    sb.Draw(BackgroundHudRender, pos, new Rectangle(0, 0, 800, hh > 600 ? 600 : (int)hh), Color.White, 0, new Vector2(400, 300), BoomSize * 0.01f, SpriteEffects.None, 0);
                 }
 
                 sb.Draw(Cm.TileSet1, new Rectangle(0, (int)waveJumpY, 800, 64), waveJumpRect, Color.Cyan);

@@ -515,8 +515,7 @@ namespace StormsSoundMind.Code
 
             // The pickup is drawn while it falls, from hpTimer -1 down. On the frame its X is chosen
             // it is still above the screen.
-            if( hpTimer <= -1
-                ) {
+            if( hpTimer <= -1 ) {
                 sb.Draw( Cm.TileSet1, newHpPos, newHpRectDraw, GMath.GetRandomPaletteColor );
             }
         }
@@ -536,13 +535,13 @@ namespace StormsSoundMind.Code
 
             // The displayed score closes 1/16 of the gap per call. The integer division stops it
             // up to 15 points short of the real score.
-            drawScore += (int)((score - drawScore) / 16);
+            drawScore += (score - drawScore) / 16;
 
             sb.DrawString(Cm.FTerminator, "s:" + drawScore, new Vector2(5, 550), Color.White);
             sb.DrawString(Cm.FTerminator, "Lives:" + player.Lives, new Vector2(5, 570), player.GodTime > 0 ? Color.Red * GMath.RandF() : Color.Red);
         }
 
-        public void DrawVertial(SpriteBatch sb)
+        public void DrawVerticalHud(SpriteBatch sb)
         {
             player.DrawVerticalHud(sb);
 
@@ -555,7 +554,7 @@ namespace StormsSoundMind.Code
             sb.Draw(Cm.TileSet1, new Vector2(560, 0), new Rectangle(342, 63, (int)i, 63), Color.Red);
             // END SHOT POWER
 
-            drawScore += (int)( ( score - drawScore ) / 16 );
+            drawScore += ( score - drawScore ) / 16;
 
             sb.DrawString(Cm.FTerminator, "s:" + drawScore, new Vector2(5, 5), Color.White);
             sb.DrawString(Cm.FTerminator, "Lives:" + player.Lives, new Vector2(5, 20), player.GodTime > 0 ? Color.Red * GMath.RandF() : Color.Red);

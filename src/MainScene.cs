@@ -56,8 +56,8 @@ namespace StormsSoundMind.Code
                 float w = (float)Math.Tan(Math.PI * wait / 360) * (12 + i * 8);
                 // For example, ww[i] = 100 gives 180 / 2 = 90. Past 255, the colour components are
                 // clamped.
-                float hh = ((int)(ww[i] * 2f / 800f * 720f) / 2);
-                sb.Draw(Cm.Pixel, new Vector2(ww[i] * 2, ww[i] * 2), null, new Color((int)hh, 255, 255 - (int)hh) * 0.75f, ww[i] / 18 + angle, Vector2.Zero, new Vector2(ww[i] / 4, w), SpriteEffects.None, 0);
+                int hh = (int)(ww[i] * 2f / 800f * 720f) / 2;
+                sb.Draw(Cm.Pixel, new Vector2(ww[i] * 2, ww[i] * 2), null, new Color(hh, 255, 255 - hh) * 0.75f, ww[i] / 18 + angle, Vector2.Zero, new Vector2(ww[i] / 4, w), SpriteEffects.None, 0);
             }
 
             sb.DrawString(Cm.FTerminator, menu, new Vector2(151, 121), Color.Black * textAlpha, 0, Vector2.Zero, 1.5f, 0, 0);

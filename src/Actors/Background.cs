@@ -20,7 +20,7 @@ namespace StormsSoundMind.Code.Actors
 
       public Background()
       {
-         fftPos = new Vector2(400, 00);
+         fftPos = new Vector2(400, 0);
          fftOrigin = new Vector2(32, 32);
 
          lines = new GrafLine[9];
