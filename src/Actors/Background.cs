@@ -8,7 +8,7 @@ namespace StormsSoundMind.Code.Actors
       #region [Declarations]
 
       private GrafLine[] lines;
-      private int lineZe;
+      private int linesPerBand;
       private static float hexOffset, hexaSpeed = 1.0f;
       private Rectangle drawCenterRect, bassRect, hexaDraw;
       private float bassAngle;
@@ -29,9 +29,9 @@ namespace StormsSoundMind.Code.Actors
             lines[i] = new GrafLine();
          }
          // Lines are split into three equal bands fed by the red, green and blue channels. With 9
-         // lines lineZe is 3, so indices 0-2, 3-5 and 6-8; a count not divisible by 3 leaves the
-         // remainder never updated.
-         lineZe = lines.Length / 3;
+         // lines linesPerBand is 3, so indices 0-2, 3-5 and 6-8; a count not divisible by 3 leaves
+         // the remainder never updated.
+         linesPerBand = lines.Length / 3;
 
          drawCenterRect = new Rectangle(57, 0, 64, 64);
          bassRect = new Rectangle(144, 0, 64, 64);
@@ -42,15 +42,15 @@ namespace StormsSoundMind.Code.Actors
       {
          for (int i = 0; i < lines.Length; i++)
          {
-            if (i < lineZe)
+            if (i < linesPerBand)
             {
                lines[i].Update(color.R);
             }
-            else if (i < lineZe * 2)
+            else if (i < linesPerBand * 2)
             {
                lines[i].Update(color.G);
             }
-            else if (i < lineZe * 3)
+            else if (i < linesPerBand * 3)
             {
                lines[i].Update(color.B);
             }

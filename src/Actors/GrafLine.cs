@@ -18,7 +18,7 @@ namespace StormsSoundMind.Code.Actors
       /// </summary>
       private static Vector2 startLine;
       private Vector2 endLine;
-      private float Size, angle, speed, alpha, i;
+      private float Size, angle, speed, alpha, phase;
 
       #endregion
 
@@ -65,10 +65,10 @@ namespace StormsSoundMind.Code.Actors
          {
             alpha = 1;
          }
-         i += vel / 320;
+         phase += vel / 320;
          // Louder channels advance the phase faster; speed (30-150) sets the period, and the 1200
          // amplitude lets the end point swing past both screen edges.
-         endLine.X = (float)Math.Sin((Math.PI * i) / speed) * 1200;
+         endLine.X = (float)Math.Sin((Math.PI * phase) / speed) * 1200;
          Create();
       }
 
