@@ -7,7 +7,7 @@ using static StormsSoundMind.Tests.Helpers;
 
 namespace StormsSoundMind.Tests
 {
-    /// <summary>The rules that the jobs rest on.</summary>
+    /// <summary>The rules that play rests on.</summary>
     public class RuleTests
     {
         [Fact]

@@ -13,11 +13,11 @@ using static StormsSoundMind.Tests.Helpers;
 
 namespace StormsSoundMind.Tests
 {
-    /// <summary>One test a job of ../shared/JOBS.md that runs without a screen; the sound plays into ALSOFT_DRIVERS=null.</summary>
-    public class JobTests
+    /// <summary>The game through its own scenes, without a screen; the sound plays into ALSOFT_DRIVERS=null.</summary>
+    public class GameTests
     {
         [Fact]
-        public void Job2_SettingsComeFromConfigTxt_ABrokenOneBringsTheDefaultsAndTheWarning()
+        public void SettingsComeFromConfigTxt_ABrokenOneBringsTheDefaultsAndTheWarning()
         {
             string before = Environment.CurrentDirectory;
             Environment.CurrentDirectory = Directory.CreateTempSubdirectory().FullName;
@@ -38,7 +38,7 @@ namespace StormsSoundMind.Tests
         }
 
         [Fact]
-        public void Job3_ASongFromTheDialogPlays_ACancelledDialogLeavesTheLoadPrompt()
+        public void ASongFromTheDialogPlays_ACancelledDialogLeavesTheLoadPrompt()
         {
             var scene = Load(MakeSong(2));
             Assert.Equal("", Get<string>(scene, "error"));
@@ -53,7 +53,7 @@ namespace StormsSoundMind.Tests
         }
 
         [Fact]
-        public void Job4And7_TheSpectrumFiresShots_SpawnsEnemiesAndLasers_PulsesAndFlipsTheWorld()
+        public void TheSpectrumFiresShots_SpawnsEnemiesAndLasers_PulsesAndFlipsTheWorld()
         {
             var scene = Load(MakeSong(4));
             Game1.BoomSize = 100;
@@ -106,7 +106,7 @@ namespace StormsSoundMind.Tests
         }
 
         [Fact]
-        public void Job6_ShotsDestroyEnemiesAndScoreWithAGrowingCombo()
+        public void ShotsDestroyEnemiesAndScoreWithAGrowingCombo()
         {
             var scene = Load(MakeSong(2));
             var enemies = Get<List<Enemy>>(scene, "enemys");
@@ -130,7 +130,7 @@ namespace StormsSoundMind.Tests
         }
 
         [Fact]
-        public void Job6And9_HitsCostALifeThenInvulnerability_TheLastOneStopsTheSong()
+        public void HitsCostALifeThenInvulnerability_TheLastOneStopsTheSong()
         {
             var scene = Load(MakeSong(2));
             var player = Get<Player>(scene, "player");
@@ -160,7 +160,7 @@ namespace StormsSoundMind.Tests
         }
 
         [Fact]
-        public void Job10_TheSongsEndStopsTheGame()
+        public void TheSongsEndStopsTheGame()
         {
             var scene = Load(MakeSong(0.5));
             Thread.Sleep(700);
@@ -173,7 +173,7 @@ namespace StormsSoundMind.Tests
         }
 
         [Fact]
-        public void Job11_ASongThatCantLoadShowsTheLoadError()
+        public void ASongThatCantLoadShowsTheLoadError()
         {
             var scene = Load(Path.Combine(Path.GetTempPath(), "missing.mp3"));
             Assert.StartsWith("SpectrManager Load song error: ", Get<string>(scene, "error"));
@@ -187,7 +187,7 @@ namespace StormsSoundMind.Tests
         }
 
         [Fact]
-        public void Job12_AnUnhandledExceptionIsWrittenToErrorTxt()
+        public void AnUnhandledExceptionIsWrittenToErrorTxt()
         {
             string dir = Directory.CreateTempSubdirectory().FullName;
             var game = new ProcessStartInfo("dotnet") { WorkingDirectory = dir, RedirectStandardError = true };
